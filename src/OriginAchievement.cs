@@ -110,8 +110,8 @@ public class OriginAchievement : SystemAchievement {
     }
 
     /// <summary>
-    /// Hero stats are forced incomplete. For other stats, a pending change is consumed by clearing
-    /// stateChanged.
+    /// Hero stats are forced incomplete. For other stats, a pending change completes the
+    /// achievement and is consumed by clearing stateChanged.
     /// </summary>
     public override void CheckIfCompleted()
     {
@@ -121,7 +121,7 @@ public class OriginAchievement : SystemAchievement {
         {
             if (stateChanged)
             {
-                isCompleted = false;
+                isCompleted = true;
                 stateChanged = false;
             }
         }

@@ -1,0 +1,10 @@
+namespace LocalizationLanguageSelector
+{
+    public enum AvailableLanguage
+    {
+        English,
+        Polish,
+        German,
+        French
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Bullet : MonoBehaviour
+{
+    public float punchingPower = 0.5f;
+}

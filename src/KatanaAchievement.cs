@@ -1,0 +1,4 @@
+public class KatanaAchievement : WeaponAchievement
+{
+    public float bulletCut;
+}

@@ -1,0 +1,6 @@
+public class SHGame
+{
+    public static SHGame Instance = new SHGame();
+
+    public SHQualitySettings QualityLevel = new SHQualitySettings();
+}
