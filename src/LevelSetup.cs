@@ -15,15 +15,25 @@ public static class LevelSetup
     public static List<LevelInfo> EndlessLevels = Load("endless");
     public static bool challengesPrepared;
 
+    static LevelInfo currentLevel;
+    static int currentSceneHandle;
+
     /// <summary>
-    /// The level of the active scene; null where the scene is not a level.
+    /// The level of the active scene, made anew each time a scene loads; null where the scene is
+    /// not a level.
     /// </summary>
     public static LevelInfo CurrentLevelInfo
     {
         get
         {
-            string scene = SceneManager.GetActiveScene().name;
-            return Levels.Concat(EndlessLevels).FirstOrDefault(level => level.SceneFileName == scene);
+            Scene scene = SceneManager.GetActiveScene();
+            if (scene.handle != currentSceneHandle)
+            {
+                currentSceneHandle = scene.handle;
+                LevelInfo level = Levels.Concat(EndlessLevels).FirstOrDefault(l => l.SceneFileName == scene.name);
+                currentLevel = level == null ? null : new LevelInfo(level.SceneFileName) { ID = level.ID, Secrets = level.Secrets, Mode = level.Mode };
+            }
+            return currentLevel;
         }
     }
 
