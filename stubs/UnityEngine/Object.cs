@@ -224,7 +224,9 @@ namespace UnityEngine
         Transform parentTransform;
 
         public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
+        Quaternion localRot = Quaternion.identity;
+
+        public Quaternion localRotation { get { return localRot; } set { localRot = Quaternion.Normalized(value); } }
 
         public Vector3 position
         {
