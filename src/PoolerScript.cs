@@ -26,11 +26,11 @@ public class PoolerScript : MonoBehaviour
     }
 
     /// <summary>
-    /// A pooled object of that name whose parts are all ready, or null.
+    /// A pooled object of that name, or null.
     /// </summary>
     public GameObject GetPooledObject(string name)
     {
-        GameObject found = pool.FirstOrDefault(o => o.name == name && o.GetComponents<IPoolable>().All(p => p.IsReady()));
+        GameObject found = pool.FirstOrDefault(o => o.name == name);
         if (found == null)
             return null;
         pool.Remove(found);

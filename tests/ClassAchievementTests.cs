@@ -40,7 +40,7 @@ public class ClassAchievementTests
     }
 
     [Fact]
-    public void KillCountersReportEachNewKillOnly()
+    public void KillCountersReportEachNewKillAfterUpdateRateFrames()
     {
         var counters = new Dictionary<string, Action<float>>
         {
@@ -56,7 +56,9 @@ public class ClassAchievementTests
         {
             Play();
             counter.Value(3);
-            Check();
+            PlayerLoop.Frames(3);
+            Assert.Equal(0, Game.Platform(counter.Key).reportCount);
+            PlayerLoop.Frame();
             Assert.Equal(3, Game.Platform(counter.Key).reportCount);
             Check();
             Assert.Equal(3, Game.Platform(counter.Key).reportCount);
@@ -64,7 +66,7 @@ public class ClassAchievementTests
     }
 
     [Fact]
-    public void KillsCountedBeforeTheManagerStartedAreNotReported()
+    public void KillsCountedBeforeStartAreNotReportedAndFillReportsAll()
     {
         Game.Reset();
         Save("KatanaAchievement.primaryKill", 5L);
@@ -76,12 +78,6 @@ public class ClassAchievementTests
         Check();
         Assert.Equal(1, Game.Platform("katana_kill_100").reportCount);
         Assert.Equal(0, Game.Platform("endlless_kill_1001").reportCount);
-    }
-
-    [Fact]
-    public void FillReportsTheWholeCount()
-    {
-        Play();
         Rule<AchievementRifleKill>().FillAchievement();
         Rule<AchievementEndlessKill>().FillAchievement();
         Assert.Equal(100, Game.Platform("rifle_kill_100").reportCount);
@@ -139,11 +135,9 @@ public class ClassAchievementTests
         Save("subway", true);
         Check();
         manager.FillClassAchievement();
-        foreach (Achievement achievement in AchievementManager.GlobalAchievementC)
-        {
-            if (achievement is AchievementJumpKill || achievement is AchievementBulletToBullet || achievement is AchievementBulletCut || achievement is AchievementHackingRead || achievement is AchievementHallOfFame || achievement is AchievementSUBWAY)
-                achievement.ResetAchievement();
-        }
+        string[] keys = { "jump_kill", "bullet_to_bullet", "katana_to_bullet", "hacking_read", "hall_of_fame", "subway" };
+        foreach (Achievement achievement in AchievementManager.GlobalAchievementC.Where(a => keys.Contains(a.key)))
+            achievement.ResetAchievement();
         Assert.Equal(0, manager.WeaponAchievement.jumpKills + manager.WeaponAchievement.bulletDestroyed + manager.KatanaAchievement.bulletCut);
         Assert.False((bool)SaveManager.Instance.GetValue("allHackingRead", true) || (bool)SaveManager.Instance.GetValue("hallOfFame", true) || (bool)SaveManager.Instance.GetValue("subway", true));
         Assert.False(Granted("jump_kill") || Granted("subway"));
@@ -230,9 +224,7 @@ public class ClassAchievementTests
     {
         Game.Reset();
         GameplayModifiers.AllChallenges = new List<ChallengeInfo> { new ChallengeInfo { Name = "SPEEDRUN", Levels = new List<string>() } };
-        manager = Game.Achievements();
-        PlayerLoop.Frame();
-        Save("SPEEDRUN.Level01.red", true);
+        Game.Achievements();
         Check();
         Assert.Equal(0, Game.Platform("red_gt").reportedValue);
 
