@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// Kill counters of one weapon, raised by the weapons code. Initialize restores the saved counts
-/// of every weapon component on this object, saved under "TypeName.field".
+/// Kill counters of one weapon and the kills of each of its shots, raised by the weapons code.
+/// Initialize restores the saved counts of every weapon component on this object, saved under
+/// "TypeName.field".
 /// </summary>
 public class WeaponAchievement : MonoBehaviour
 {
@@ -20,6 +23,8 @@ public class WeaponAchievement : MonoBehaviour
     public float primaryKill;
     public float throwKill;
 
+    public List<int> shotKills = new List<int>();
+
     public void Initialize()
     {
         CurrentWeapon = this;
@@ -31,5 +36,10 @@ public class WeaponAchievement : MonoBehaviour
                     field.SetValue(weapon, Convert.ToSingle(SaveManager.Instance.GetValue(weapon.GetType().Name + "." + field.Name, field.GetValue(weapon))));
             }
         }
+    }
+
+    public int GetHighestShotKills()
+    {
+        return shotKills.Count > 0 ? shotKills.Max() : 0;
     }
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
         public void SetIKPositionWeight(AvatarIKGoal goal, float weight) { values["ik position weight " + goal] = weight; }
         public float GetIKPositionWeight(AvatarIKGoal goal) { return Read("ik position weight " + goal); }
         public void SetIKRotationWeight(AvatarIKGoal goal, float weight) { values["ik rotation weight " + goal] = weight; }
-        public float GetIKRotationWeight(AvatarIKGoal goal) { return Read("ik rotation weight " + goal); }
         public void SetIKPosition(AvatarIKGoal goal, Vector3 position) { values["ik position " + goal] = position; }
         public Vector3 GetIKPosition(AvatarIKGoal goal) { object v; return values.TryGetValue("ik position " + goal, out v) ? (Vector3)v : Vector3.zero; }
         public void SetIKRotation(AvatarIKGoal goal, Quaternion rotation) { values["ik rotation " + goal] = rotation; }

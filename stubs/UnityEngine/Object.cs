@@ -2,7 +2,6 @@
 // Transform): a plain stand-in, not a rebuild. The engine's own work here is the scene list, the
 // component lookups, messages, activation and destruction that the game's scripts rely on.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -168,8 +167,6 @@ namespace UnityEngine
 
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
@@ -181,8 +178,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -218,7 +213,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour { }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal List<Transform> children = new List<Transform>();
         Transform parentTransform;
@@ -261,8 +256,6 @@ namespace UnityEngine
         public Transform FindChild(string childName) { return Find(childName); }
 
         public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
-
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         internal Transform Root() { return parent == null ? this : parent.Root(); }
 
