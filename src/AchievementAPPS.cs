@@ -66,7 +66,8 @@ public class AchievementAPPS : Achievement
 
     public override void ResetAchievement()
     {
-        SaveManager.Instance.SetValue("totalKills", 0);
+        // Clearing the unlock flags keeps the next menu visit from reporting it again.
+        for (int i = 0; i < AppsName.Count; i++) SaveManager.Instance.SetValue(AppsName[i] + "unlocked", false);
         base.ResetAchievement();
     }
 }

@@ -95,7 +95,7 @@ public class Settings
         copy.QualitySettings = instance.QualitySettings;
         copy.SavedQualitySettings = instance.SavedQualitySettings;
         copy.CurrentLanguage = instance.CurrentLanguage;
-        copy.TempLanguage = instance.CurrentLanguage;
+        copy.TempLanguage = instance.TempLanguage;
         copy.Sensitivity = instance.Sensitivity;
         copy.Invert = instance.Invert;
         copy.Vsync = instance.Vsync;
@@ -125,7 +125,7 @@ public class Settings
         instance.SFXVolume = copy.SFXVolume;
         instance.LockPhysicsFramerate = copy.LockPhysicsFramerate;
 
-        UnityEngine.QualitySettings.vSyncCount = instance.Vsync ? 2 : 0;
+        UnityEngine.QualitySettings.vSyncCount = instance.Vsync ? 1 : 0;
         SHQuality.Instance.ChangeQuality(instance.QualitySettings);
         SHQuality.Instance.ChangeQuality(instance.SavedQualitySettings);
 

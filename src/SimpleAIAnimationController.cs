@@ -149,6 +149,8 @@ public class SimpleAIAnimationController : MonoBehaviour
 
     void UpdateWeapon()
     {
+        if (gun == null)
+            return;
         gun.GetComponent<SimpleAIWeapon>().ShootDirection = virtualHand.forward;
         if (gun.GetComponent<SimpleAIWeapon>().ShootHappened == true && capsuleMode == false)
         {
@@ -200,7 +202,7 @@ public class SimpleAIAnimationController : MonoBehaviour
             gun.transform.parent = rightHand.transform;
             Vector3 placeLocal = new Vector3(0f, 0f, 0f);
             Quaternion pointDir;
-            pointDir = new Quaternion();
+            pointDir = Quaternion.identity;
             gun.transform.localPosition = placeLocal;
             gun.transform.localRotation = pointDir;
 

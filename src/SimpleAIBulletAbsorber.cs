@@ -38,8 +38,9 @@ public class SimpleAIBodyPartBulletAbsorber : MonoBehaviour
     }
 
     /// <summary>
-    /// Enter handles bullets and objects, while Stay and Exit handle bullets only. One bullet
-    /// touching over several physics steps therefore reports more than once.
+    /// Enter handles bullets and objects, while Stay and Exit handle bullets only; an exit has no
+    /// contact and reports nothing. One bullet touching over several physics steps therefore
+    /// reports more than once.
     /// </summary>
     void OnCollisionEnter(Collision col)
     {
@@ -60,10 +61,10 @@ public class SimpleAIBodyPartBulletAbsorber : MonoBehaviour
     void HandleBulletCollision(Collision col)
     {
         Bullet bullet = col.gameObject.GetComponent<Bullet>();
-        if (bullet != null)
+        if (bullet != null && col.contacts.Length > 0)
         {
             // Bullets whose names start with "Enemy" are ignored. Bullet names need at least five
-            // characters for Substring, and the collision needs at least one contact.
+            // characters for Substring. An exit has no contact, so it reports nothing.
             if (bullet.name.Substring(0, "Enemy".Length) != "Enemy")
             {
                 bulletAbsorber.OnBulletEnter(new SimpleKickParameters()
@@ -186,7 +187,7 @@ public class SimpleAIBulletAbsorber : MonoBehaviour
     void OnCollisionExit(Collision col)
     {
         Bullet bullet = col.gameObject.GetComponent<Bullet>();
-        if (bullet != null)
+        if (bullet != null && col.contacts.Length > 0)
         {
             if (bullet.name.Substring(0, "Enemy".Length) != "Enemy")
             {

@@ -82,6 +82,9 @@ public class EnemyTests
     {
         Build(type: SimpleAIEnemyTypeSelection.Civilian);
         Assert.NotSame(hand.transform, gun.transform.parent);
+        mind.Kill();
+        PlayerLoop.Frame();
+        Assert.True(Ragdoll);
 
         Build();
         Assert.Equal(new Vector3(1, 0, 0), gun.ShootDirection);

@@ -84,6 +84,6 @@ public class SettingsTests
         settings.RevertChanges(copy);
         Assert.Equal(SHQuality.SHQualityOption.Best, SHQuality.Instance.GetQuality());
         Assert.False((bool)SaveManager.Instance.GetValue("invertMouse", true));
-        Assert.Equal(2, QualitySettings.vSyncCount);
+        Assert.Equal(1, QualitySettings.vSyncCount);
     }
 }

@@ -33,7 +33,13 @@ namespace NodeCanvas
 
 namespace NodeCanvas.Framework
 {
-    public class EventReceiverAttribute : Attribute { public EventReceiverAttribute(params string[] eventMessages) { } }
+    // Names the messages that the agent's MessageRouter hands to a task; a task without it gets none.
+    public class EventReceiverAttribute : Attribute
+    {
+        public readonly string[] eventMessages;
+
+        public EventReceiverAttribute(params string[] eventMessages) { this.eventMessages = eventMessages; }
+    }
 
     public class EventData
     {
@@ -111,8 +117,13 @@ namespace NodeCanvas.Framework
             if (currentAgent != bound)
             {
                 currentAgent = bound;
-                MessageRouter router = currentAgent.GetComponent<MessageRouter>() ?? currentAgent.gameObject.AddComponent<MessageRouter>();
-                router.listeners.Add(this);
+                EventReceiverAttribute receiver = (EventReceiverAttribute)Attribute.GetCustomAttribute(GetType(), typeof(EventReceiverAttribute));
+                if (receiver != null)
+                {
+                    MessageRouter router = currentAgent.GetComponent<MessageRouter>() ?? currentAgent.gameObject.AddComponent<MessageRouter>();
+                    foreach (string message in receiver.eventMessages)
+                        router.listeners.Add(new KeyValuePair<string, ConditionTask>(message, this));
+                }
             }
             if (!initialized)
             {
@@ -141,14 +152,14 @@ namespace NodeCanvas.Framework
     // check that agent.
     public class MessageRouter : MonoBehaviour
     {
-        internal List<ConditionTask> listeners = new List<ConditionTask>();
+        internal List<KeyValuePair<string, ConditionTask>> listeners = new List<KeyValuePair<string, ConditionTask>>();
 
         void Forward(string message, params object[] args)
         {
-            foreach (ConditionTask task in listeners.ToArray())
+            foreach (KeyValuePair<string, ConditionTask> listener in listeners.ToArray())
             {
-                MethodInfo method = task.GetType().GetMethod(message);
-                if (method != null) method.Invoke(task, args);
+                MethodInfo method = listener.Key == message ? listener.Value.GetType().GetMethod(message) : null;
+                if (method != null) method.Invoke(listener.Value, args);
             }
         }
 

@@ -106,14 +106,9 @@ namespace UnityEngine
         {
             t = Mathf.Clamp01(t);
             float sign = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w < 0 ? -1 : 1;
-            return Normalized(new Quaternion(a.x + (sign * b.x - a.x) * t, a.y + (sign * b.y - a.y) * t, a.z + (sign * b.z - a.z) * t, a.w + (sign * b.w - a.w) * t));
-        }
-
-        // A zero quaternion, such as new Quaternion(), stands for no rotation.
-        internal static Quaternion Normalized(Quaternion q)
-        {
+            Quaternion q = new Quaternion(a.x + (sign * b.x - a.x) * t, a.y + (sign * b.y - a.y) * t, a.z + (sign * b.z - a.z) * t, a.w + (sign * b.w - a.w) * t);
             float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-            return m < 1e-6f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
+            return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)

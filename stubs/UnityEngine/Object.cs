@@ -219,9 +219,7 @@ namespace UnityEngine
         Transform parentTransform;
 
         public Vector3 localPosition;
-        Quaternion localRot = Quaternion.identity;
-
-        public Quaternion localRotation { get { return localRot; } set { localRot = Quaternion.Normalized(value); } }
+        public Quaternion localRotation = Quaternion.identity;
 
         public Vector3 position
         {

@@ -11,6 +11,7 @@ namespace NodeCanvas.Tasks.Conditions {
     /// </summary>
     [ParadoxNotion.Design.CategoryAttribute("System Events")]
     [ParadoxNotion.Design.NameAttribute("Check Mouse 2D")]
+    [EventReceiver("OnMouseEnter", "OnMouseExit", "OnMouseOver")]
     public class CheckMouse2D : ConditionTask<Collider2D> {
 
         public ParadoxNotion.MouseInteractionTypes checkType;

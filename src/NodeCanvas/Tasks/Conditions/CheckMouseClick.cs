@@ -10,6 +10,7 @@ namespace NodeCanvas.Tasks.Conditions {
     /// the selected checkType.
     /// </summary>
     [ParadoxNotion.Design.CategoryAttribute("System Events")]
+    [EventReceiver("OnMouseDown", "OnMouseUp")]
     public class CheckMouseClick : ConditionTask<Collider> {
 
         public ParadoxNotion.MouseClickEvent checkType;

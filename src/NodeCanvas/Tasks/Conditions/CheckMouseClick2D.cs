@@ -12,6 +12,7 @@ namespace NodeCanvas.Tasks.Conditions
     /// </summary>
     [ParadoxNotion.Design.CategoryAttribute("System Events")]
     [ParadoxNotion.Design.NameAttribute("Check Mouse Click 2D")]
+    [EventReceiver("OnMouseDown", "OnMouseUp")]
     public class CheckMouseClick2D : ConditionTask<Collider2D> {
 
         public ParadoxNotion.MouseClickEvent checkType;
