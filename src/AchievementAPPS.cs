@@ -30,13 +30,13 @@ public class AchievementAPPS : Achievement
             if (el.Name.ToString() != "item") GetAppData(el);
             if (el.Attribute("type") == null) continue;
 
-            string itemType = el.Attribute("type").Value.ToString();
+            string itemType = el.Attribute("type").Value;
 
             if (itemType == "app")
             {
                 // Tick later requires a saved flag of this name plus "unlocked" for every listed
                 // app.
-                AppsName.Add(el.Attribute("appclass").Value.ToString());
+                AppsName.Add(el.Attribute("appclass").Value);
             }
         }
 

@@ -86,7 +86,7 @@ public class AchievementManager: MonoBehaviour
                 // and a type test would assign it here too.
                 if (current.GetType() == typeof(WeaponAchievement))
                 {
-                    WeaponAchievement = current as WeaponAchievement;
+                    WeaponAchievement = current;
                 }
                 else if (current.GetType() == typeof(KatanaAchievement))
                 {

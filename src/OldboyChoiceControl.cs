@@ -13,14 +13,14 @@ public class OldboyChoiceControl : MonoBehaviour
     public void PerformExecution()
     {
         var agent = PejAiManager.CURRENT.GetEnemy("Andrzej");
-        var blackboard = agent.GetComponent<global::NodeCanvas.Framework.Blackboard>();
+        var blackboard = agent.GetComponent<Blackboard>();
         blackboard.SetValue("Execution", true);
     }
 
     public void AttackPlayer()
     {
         var agent = PejAiManager.CURRENT.GetEnemy("Andrzej");
-        var blackboard = agent.GetComponent<global::NodeCanvas.Framework.Blackboard>();
+        var blackboard = agent.GetComponent<Blackboard>();
         blackboard.SetValue("Attack", true);
     }
 }

@@ -59,7 +59,7 @@ public class SimpleAIAnimationController : MonoBehaviour
         // destroys itself. Returning right away keeps this instance from running setup.
         if (!movedToBody)
         {
-            var anim = ((GameObject)transform.FindChild("Body").gameObject).AddComponent<SimpleAIAnimationController>(this);
+            var anim = transform.FindChild("Body").gameObject.AddComponent<SimpleAIAnimationController>(this);
             anim.movedToBody = true;
             DestroyImmediate(this);
             return;
@@ -165,7 +165,7 @@ public class SimpleAIAnimationController : MonoBehaviour
         if (capsuleMode)
             return;
 
-        Vector3 a = ((Component)ai).GetComponent<NavMeshAgent>().velocity;
+        Vector3 a = ai.GetComponent<NavMeshAgent>().velocity;
         a.y = 0;
         a.Normalize();
 
@@ -184,7 +184,7 @@ public class SimpleAIAnimationController : MonoBehaviour
         // value in [-180, 180]. This keeps left/right from flipping on a single jittery frame.
         float z = Vector3.Angle(a, b) * Mathf.Sign(Vector3.Cross(smoothAgentVelocity, b).y);
         animator.SetFloat("AimMoveAngle", z);
-        animator.SetFloat("Speed", ((Component)ai).GetComponent<NavMeshAgent>().velocity.magnitude);   
+        animator.SetFloat("Speed", ai.GetComponent<NavMeshAgent>().velocity.magnitude);   
      }
 
     /// <summary>
@@ -200,11 +200,8 @@ public class SimpleAIAnimationController : MonoBehaviour
         {
             gun = ai.weapon.gameObject;
             gun.transform.parent = rightHand.transform;
-            Vector3 placeLocal = new Vector3(0f, 0f, 0f);
-            Quaternion pointDir;
-            pointDir = Quaternion.identity;
-            gun.transform.localPosition = placeLocal;
-            gun.transform.localRotation = pointDir;
+            gun.transform.localPosition = Vector3.zero;
+            gun.transform.localRotation = Quaternion.identity;
 
             if (capsuleMode)
             {
