@@ -165,25 +165,25 @@ public class SimpleAIAnimationController : MonoBehaviour
         if (capsuleMode)
             return;
 
-        Vector3 a = ai.GetComponent<NavMeshAgent>().velocity;
-        a.y = 0;
-        a.Normalize();
+        Vector3 moveDirection = ai.GetComponent<NavMeshAgent>().velocity;
+        moveDirection.y = 0;
+        moveDirection.Normalize();
 
-        Vector3 b = transform.forward;
-        b.y = 0;
-        b.Normalize();
+        Vector3 facing = transform.forward;
+        facing.y = 0;
+        facing.Normalize();
 
         // Exponential smoothing: each frame keeps 90% of the old direction and adds 10% of the new
         // one, so the response depends on frame rate.
         smoothAgentVelocity = smoothAgentVelocity * 0.9f;
-        smoothAgentVelocity = smoothAgentVelocity + a * 0.1f;
+        smoothAgentVelocity = smoothAgentVelocity + moveDirection * 0.1f;
 
-        Debug.DrawRay(transform.position, b * 10, Color.cyan);
+        Debug.DrawRay(transform.position, facing * 10, Color.cyan);
         Debug.DrawRay(transform.position, smoothAgentVelocity * 10, Color.yellow);
         // The magnitude comes from the raw direction and the sign from the smoothed one, giving a
         // value in [-180, 180]. This keeps left/right from flipping on a single jittery frame.
-        float z = Vector3.Angle(a, b) * Mathf.Sign(Vector3.Cross(smoothAgentVelocity, b).y);
-        animator.SetFloat("AimMoveAngle", z);
+        float aimMoveAngle = Vector3.Angle(moveDirection, facing) * Mathf.Sign(Vector3.Cross(smoothAgentVelocity, facing).y);
+        animator.SetFloat("AimMoveAngle", aimMoveAngle);
         animator.SetFloat("Speed", ai.GetComponent<NavMeshAgent>().velocity.magnitude);   
      }
 
